@@ -61,6 +61,7 @@ public class CameraAttractor : MonoBehaviour
 
 	private void ResetCamera()
 	{
+		Camera.main.GetComponent<CameraController>().enabled = true;
 	}
 
 	private void SetNewPos()
@@ -70,6 +71,9 @@ public class CameraAttractor : MonoBehaviour
 
 	private void SetNewPos(bool stay)
 	{
+		// Takes the camera from the CameraController and eases it toward the move target
+		Camera.main.GetComponent<CameraController>().enabled = false;
+		Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, GetMoveTarget().transform.position, NewMoveSpeed * Time.deltaTime);
 	}
 
 	private void SetNewLookAt()
@@ -79,6 +83,8 @@ public class CameraAttractor : MonoBehaviour
 
 	private void SetNewLookAt(bool stay)
 	{
+		Camera.main.GetComponent<CameraController>().enabled = false;
+		Camera.main.transform.rotation = Utils.Helpers.QuaternionHelper.LookAtLerp(Camera.main.transform.rotation, Camera.main.transform.position, GetLookAtTarget().transform.position, NewMoveSpeed * Time.deltaTime);
 	}
 
 	void OnTriggerEnter(Collider Col)

@@ -28,7 +28,7 @@ public class PausenRaumAttractor : MonoBehaviour
                 g.transform.LookAt(transform.position);
                 if (Vector3.Distance(transform.position, g.transform.position) < WiggleDistance)
                 {
-                    Vector3 force = g.transform.position - transform.position * (-1);
+                    Vector3 force = (g.transform.position - transform.position) * (-1);
                     g.GetComponent<Rigidbody>().AddForce(force * g.GetComponent<Rigidbody>().mass * ForceStrength);
                 }
             }

@@ -137,6 +137,17 @@ public class PlayerActionController : MonoBehaviour
 
 		// Flipping after each call alternates the arms: right first, then left, then right again.
 		attackToggle = !attackToggle;
+
+		// Hit the first destroyable rock in reach
+		foreach (RaycastHit hit in GetComponent<PlayerInputController>().GetInteractionSphereHits())
+		{
+			DestroyableRock rock = hit.collider.GetComponent<DestroyableRock>();
+			if (rock != null)
+			{
+				rock.Hit();
+				break;
+			}
+		}
 	}
 	
 	public void GetHit(float damage)

@@ -62,6 +62,41 @@ public class PlayerInputController : MonoBehaviour
 		{
 			action.ActivateBodilyFunctions();
 		}
+
+		if (InputManager.instance.Controls.AttackDown)
+		{
+			action.Attack();
+		}
+
+		if (InputManager.instance.Controls.InteractionDown && interactable != null)
+		{
+			Interact(interactable);
+		}
+	}
+
+	// Act on the interactable in reach: push a button, toggle a lever, or (Ugh only) open an alien
+	// barrier whose energy his pentachoron units cover
+	private void Interact(Interactable target)
+	{
+		Button button = target.GetComponent<Button>();
+		if (button != null && Vector3.Distance(transform.position, button.transform.position) <= button.InteractionDistance)
+		{
+			button.Push();
+		}
+
+		Lever lever = target.GetComponent<Lever>();
+		if (lever != null)
+		{
+			lever.Toggle();
+		}
+
+		AlienBarrier barrier = target.GetComponent<AlienBarrier>();
+		UghActionController ugh = action as UghActionController;
+		if (barrier != null && ugh != null && !barrier.Activated && ugh.PentachoronUnits >= barrier.EnergyNeeded)
+		{
+			ugh.PentachoronUnits -= barrier.EnergyNeeded;
+			barrier.Deactivate();
+		}
 	}
 
 	private bool checkPlayStateTime()

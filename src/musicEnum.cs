@@ -1,0 +1,9 @@
+
+/// <summary>
+/// Keys of MusicManager.MusicLoops.
+/// </summary>
+public enum musicEnum
+{
+    MENU,
+    LEVEL1
+}
