@@ -16,7 +16,7 @@ public static class Levels
         Host.RegisterLevel("EndGame", () => MakeCamera("EndCamera", Vector3.zero));
     }
 
-    static GameObject Make(string name, Transform parent = null, Vector3 position = default(Vector3))
+    public static GameObject Make(string name, Transform parent = null, Vector3 position = default(Vector3))
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
@@ -24,7 +24,7 @@ public static class Levels
         return go;
     }
 
-    static Camera MakeCamera(string name, Vector3 position)
+    public static Camera MakeCamera(string name, Vector3 position)
     {
         var go = Make(name, null, position);
         go.tag = "MainCamera";
@@ -32,7 +32,7 @@ public static class Levels
     }
 
     // The kept managers; the first level loaded holds them.
-    static void BuildManagers(bool sandbox)
+    public static void BuildManagers(bool sandbox)
     {
         Make("GameLogic").AddComponent<GameLogic>().StartInSandbox = sandbox;
         Make("InputManager").AddComponent<InputManager>();
@@ -72,7 +72,7 @@ public static class Levels
         Make("SkipHint", skip.transform).SetActive(false);
     }
 
-    static void BuildLevel1(bool sandbox)
+    public static void BuildLevel1(bool sandbox)
     {
         if (GameObject.Find("GameLogic") == null) BuildManagers(sandbox);
 
@@ -94,7 +94,7 @@ public static class Levels
         BuildEnd(bobo.GetComponent<PlayerSuperController>());
     }
 
-    static GameObject Player<TAction>(string name, Vector3 position, float mass, GameObject farticles, GameObject deadParticles) where TAction : PlayerActionController
+    public static GameObject Player<TAction>(string name, Vector3 position, float mass, GameObject farticles, GameObject deadParticles) where TAction : PlayerActionController
     {
         var go = Make(name, null, position);
         go.tag = "Player";
@@ -110,7 +110,9 @@ public static class Levels
         var input = go.AddComponent<PlayerInputController>();
         input.InteractionRadius = 1.5f;
         input.InteractionOffset = new Vector3(0, 1, 0);
-        go.AddComponent<PlayerFollowController>();
+        var follow = go.AddComponent<PlayerFollowController>();
+        follow.ActionFollowThreshold = 1;
+        follow.MovementFollowThreshold = 1;
         go.AddComponent<PlayerSuperController>();
         return go;
     }

@@ -24,6 +24,9 @@ public class GameLogic : MonoBehaviour
         }
         game = this;
         DontDestroyOnLoad(gameObject);
+        // The master volume has no screen of its own: it joins the Settings collection here, so it is
+        // loaded and applied at start and saved with the others
+        Utils.Settings.Settings.GetSetting<Utils.Settings.VolumeSettings>().Apply();
     }
 
     void Start()

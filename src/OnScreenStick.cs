@@ -185,6 +185,7 @@ public class OnScreenStick : MonoBehaviour
 					if(t.phase == TouchPhase.Began)
 					{
 						firstFingerPos = t.position;
+						currentTouch = t;
 						rVal = true;
 					}
 					else if(t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary || t.phase == TouchPhase.Ended)

@@ -63,12 +63,15 @@ public class PlayerInputController : MonoBehaviour
 			action.ActivateBodilyFunctions();
 		}
 
-		if (InputManager.instance.Controls.AttackDown)
+		// Attack and interaction act only in play, not under the pause menu or in a cutscene, whose
+		// confirm keys they share
+		bool playing = GameLogic.game.state is PlayState || GameLogic.game.state is SandboxPlayState;
+		if (InputManager.instance.Controls.AttackDown && playing)
 		{
 			action.Attack();
 		}
 
-		if (InputManager.instance.Controls.InteractionDown && interactable != null)
+		if (InputManager.instance.Controls.InteractionDown && interactable != null && playing)
 		{
 			Interact(interactable);
 		}

@@ -148,7 +148,8 @@ namespace UnityEngine
             {
                 if (!cam.enabled) continue;
                 if (!targets.TryGetValue(cam, out var t)) targets[cam] = t = (new RenderTexture(Screen.width, Screen.height, 24), new RenderTexture(Screen.width, Screen.height, 24));
-                SendToObject(cam.gameObject, "OnRenderImage", t.Item1, t.Item2);
+                foreach (var effect in cam.GetComponents<MonoBehaviour>())
+                    if (effect.isActiveAndEnabled && effect.started) Send(effect, "OnRenderImage", t.Item1, t.Item2);
             }
         }
 

@@ -204,7 +204,9 @@ namespace UnityEngine
                     miss = tEnter > tExit;
                 }
                 if (miss || tExit < 0) continue;
-                if (tEnter <= 0)
+                // A ray starting on a face and going in meets it at 0 (a body resting on a floor
+                // sits on its face, where the engine keeps it a contact offset above).
+                if (tEnter < 0 || (tEnter == 0 && radius > 0))
                 {
                     if (radius > 0) hits.Add(new RaycastHit { collider = c, distance = 0, point = Vector3.zero, normal = -dir });
                     continue;
@@ -230,7 +232,11 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject || Ignored(a, b)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    // Solid boxes touch within the engine's default contact offset (0.01), so a body
+                    // resting on a moving one keeps its contact.
+                    Bounds near = a.bounds;
+                    if (!trigger) near.extents += Vector3.one * 0.01f;
+                    if (!near.Intersects(b.bounds)) continue;
                     var key = Key(a, b);
                     now[key] = (a, b);
                     if (!contacts.ContainsKey(key)) Send(a, b, trigger ? "OnTriggerEnter" : "OnCollisionEnter");

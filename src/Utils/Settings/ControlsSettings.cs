@@ -42,7 +42,7 @@ namespace Utils.Settings
 		{
 			if (HasKey (ControlSchemeKey))
 			{
-				ControlSchemeId = Mathf.Clamp (GetInt (ControlSchemeKey), 0, GetControls().Length);
+				ControlSchemeId = Mathf.Clamp (GetInt (ControlSchemeKey), 0, GetControls().Length - 1);
 			}
 			else
 			{

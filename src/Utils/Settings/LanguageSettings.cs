@@ -33,7 +33,7 @@ namespace Utils.Settings
 		{
 			if (HasKey (LanguageKey))
 			{
-				LanguageId = Mathf.Clamp (GetInt (LanguageKey), 0, GetLanguages().Length);
+				LanguageId = Mathf.Clamp (GetInt (LanguageKey), 0, GetLanguages().Length - 1);
 			}
 			else
 			{

@@ -33,7 +33,7 @@ namespace Utils.Settings
 		{
 			if (HasKey (QualityKey))
 			{
-				QualityLevelId = Mathf.Clamp (GetInt (QualityKey), 0, QualitySettings.names.Length);
+				QualityLevelId = Mathf.Clamp (GetInt (QualityKey), 0, QualitySettings.names.Length - 1);
 			}
 			else
 			{
