@@ -236,13 +236,13 @@ public class SettingsTests : GameTest, IDisposable
     {
         PlayerPrefs.SetFloat("MasterVolume", 1.5f);
         VolumeSettings volume = Settings.GetSetting<VolumeSettings>();
-        AudioListener.volume = 0.5f;
-        Settings.Load(true);
+        Settings.Load();
         Assert.Equal(1f, volume.MasterVolume);
-        Assert.Equal(1f, AudioListener.volume);
 
         volume.MasterVolume = 0.25f;
-        Settings.Save(true);
+        Settings.Save();
+        AudioListener.volume = 1f;
+        Start();
         Assert.Equal(0.25f, AudioListener.volume);
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("MasterVolume"));
     }

@@ -19,8 +19,6 @@ namespace UnityEngine
         public bool GetBool(string name) => Get(name) != 0f;
         public void SetFloat(string name, float value) => P[name] = value;
         public float GetFloat(string name) => Get(name);
-        public void SetInteger(string name, int value) => P[name] = value;
-        public int GetInteger(string name) => (int)Get(name);
         public void SetTrigger(string name) => P[name] = 1f;
         public void ResetTrigger(string name) => P[name] = 0f;
         public void CrossFade(string stateName, float transitionDuration) => currentState = stateName;

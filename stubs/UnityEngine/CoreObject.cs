@@ -171,7 +171,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartRoutine(this, null, routine); }
         public void StopCoroutine(string methodName) { Host.StopRoutines(this, methodName); }
-        public void StopAllCoroutines() { Host.StopRoutines(this, null); }
     }
 
     public class ScriptableObject : Object

@@ -8,13 +8,13 @@ namespace UnityEngine
 {
     public struct Resolution
     {
-        public int width, height, refreshRate;
+        public int width, height;
     }
 
     public static class Screen
     {
         static readonly Resolution[] all = { R(800, 600), R(1280, 720), R(1920, 1080) };
-        static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
+        static Resolution R(int w, int h) => new Resolution { width = w, height = h };
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
@@ -106,7 +106,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetFloat(string name, float value) => props[name] = value;
         public float GetFloat(string name) => Get<float>(name);
-        public void SetVector(string name, Vector3 value) => props[name] = value;
         public void SetVector(string name, Vector2 value) => props[name] = new Vector3(value.x, value.y, 0f);
         public Vector3 GetVector(string name) => Get<Vector3>(name);
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
-		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color yellow => new Color(1f, 0.92f, 0.016f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
@@ -78,7 +77,6 @@ namespace UnityEngine
 		public Vector3 origin { get => o; set => o = value; }
 		public Vector3 direction { get => d; set => d = value.normalized; }
 
-		public Vector3 GetPoint(float distance) => o + d * distance;
 	}
 
 	public struct Rect
@@ -91,14 +89,13 @@ namespace UnityEngine
 		}
 	}
 
-	// Tangents are kept inside: a key made from (time, value) is flat, as in the engine, so two such keys
-	// ease in and out; Linear gives the keys the slope between them.
+	// Keys are flat, as a key made from (time, value) is in the engine, so a curve eases in and out
+	// between neighbouring keys.
 	public struct Keyframe
 	{
 		public float time, value;
-		internal float inTangent, outTangent;
 
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	public class AnimationCurve
@@ -128,18 +125,8 @@ namespace UnityEngine
 			Keyframe p = k[i - 1], q = k[i];
 			float span = q.time - p.time;
 			if (span <= 0f) return q.value;
-			float s = (t - p.time) / span, s2 = s * s, s3 = s2 * s;
-			// Cubic Hermite between the two keys.
-			return (2f * s3 - 3f * s2 + 1f) * p.value + (s3 - 2f * s2 + s) * span * p.outTangent
-				+ (-2f * s3 + 3f * s2) * q.value + (s3 - s2) * span * q.inTangent;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-			var a = new Keyframe(timeStart, valueStart) { inTangent = slope, outTangent = slope };
-			var b = new Keyframe(timeEnd, valueEnd) { inTangent = slope, outTangent = slope };
-			return new AnimationCurve(a, b);
+			float s = (t - p.time) / span;
+			return p.value + (q.value - p.value) * s * s * (3f - 2f * s);
 		}
 
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
