@@ -374,7 +374,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     bool engine = t.Assembly == typeof(Object).Assembly;
-                    if (f.IsNotSerialized || (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
                     object v = Remap(f.GetValue(from), map);
                     if (v != Skip) f.SetValue(to, v);
                 }
