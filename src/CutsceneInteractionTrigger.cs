@@ -32,8 +32,8 @@ public class CutsceneInteractionTrigger : MonoBehaviour
 		}
 
 		// Requires a controllable character, so interaction is ignored while another cutscene
-		// holds control.
-		if (Character.IsControllable && InputManager.instance.Controls.InteractionDown)
+		// holds control, and no pause menu
+		if (Character.IsControllable && !GameLogic.game.data.gamePaused && InputManager.instance.Controls.InteractionDown)
 		{
 			if (Vector3.Distance(Character.transform.position, this.transform.position) <= InteractionDistance)
 			{

@@ -44,6 +44,10 @@ public class PlayerInputController : MonoBehaviour
 	{
 		//check if we can read input from keyboard or gamepad
 		if (CheckInput()) return;
+
+		// Under the pause menu the character stands still and takes no input
+		input = Vector3.zero;
+		if (GameLogic.game.data.gamePaused) return;
 		
 		// Get movement input from horizontal and vertical axes
 		input.x = InputManager.instance.Controls.AxisHorizontal;

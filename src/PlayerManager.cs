@@ -44,7 +44,7 @@ public class PlayerManager : MonoBehaviour
 
 	void Update()
 	{
-		if (instance != this || !InputManager.instance.InputAllowed) return;
+		if (instance != this || !InputManager.instance.InputAllowed || GameLogic.game.data.gamePaused) return;
 
 		if (InputManager.instance.Controls.NextPlayer)
 		{

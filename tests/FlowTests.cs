@@ -122,7 +122,12 @@ public class FlowTests : GameTest
         Assert.True(pausable.IsPaused);
         Assert.False(sound.isPlaying);
         Assert.False(camera.GetComponent<CameraController>().enabled);
-        Frames(100);
+        // Under the pause menu no character walks or takes control.
+        Vector3 position = bobo.transform.position;
+        Frames(99, KeyCode.D);
+        Frames(1, KeyCode.LeftShift);
+        Assert.Equal(position, bobo.transform.position);
+        Assert.Equal(bobo, PlayerManager.instance.GetActivePlayer());
         Assert.Equal(4f, camera.GetComponent<VignetteController>().Vignette);
 
         Frames(1, KeyCode.Escape);
