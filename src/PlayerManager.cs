@@ -44,7 +44,9 @@ public class PlayerManager : MonoBehaviour
 
 	void Update()
 	{
-		if (instance != this || !InputManager.instance.InputAllowed || GameLogic.game.data.gamePaused) return;
+		// Not under the pause menu; a scene without a GameLogic has none
+		bool paused = GameLogic.game != null && GameLogic.game.data.gamePaused;
+		if (instance != this || !InputManager.instance.InputAllowed || paused) return;
 
 		if (InputManager.instance.Controls.NextPlayer)
 		{
