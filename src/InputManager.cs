@@ -93,7 +93,10 @@ public class InputManager : MonoBehaviour
 	private void OnDeviceDetached(InputDevice device)
 	{
 		Controls.onDeviceChange();
+		// The platform is rebuilt for the devices that are left, and the controls' listeners reload
+		Controls = null;
 		UpdatePlatform();
+		Settings.GetSetting<ControlsSettings>().Apply();
 	}
 
 	private void OnCameraSettingsApplied(object sender, EventArgs e)

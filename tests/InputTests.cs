@@ -191,6 +191,55 @@ public class InputTests : GameTest
         }
     }
 
+    [Fact]
+    public void AfterAnUnplugTheRemainingPadOrElseTheKeyboardDrivesTheGameAndTheHelp()
+    {
+        InputDevice left = new InputDevice("Left"), used = new InputDevice("Used");
+        InControlInputManager.AttachDevice(left);
+        InControlInputManager.AttachDevice(used);
+        ControlsSettings scheme = Settings.GetSetting<ControlsSettings>();
+        Text subtitle = null;
+        try
+        {
+            scheme.ControlSchemeId = 1;
+            Scene(() =>
+            {
+                new GameObject("InputManager").AddComponent<InputManager>();
+                new GameObject("PlayerManager").AddComponent<PlayerManager>();
+                subtitle = new GameObject("Subtitle").AddComponent<Text>();
+                new GameObject("Bobo").AddComponent<BoxCollider>().gameObject.AddComponent<PlayerSuperController>();
+                GameObject ugh = new GameObject("Ugh");
+                ugh.transform.position = new Vector3(10, 0, 0);
+                ugh.AddComponent<BoxCollider>();
+                ugh.AddComponent<PlayerSuperController>();
+                // The painting's interaction help, read around Bobo
+                GameObject painting = new GameObject("Painting");
+                painting.AddComponent<BoxCollider>();
+                painting.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+                painting.AddComponent<MeshRenderer>();
+                painting.AddComponent<CavePainting>().Row = 1;
+            });
+            Assert.Contains(">B<", subtitle.text);
+
+            // The pad in use goes: the other one hands control on
+            InControlInputManager.DetachDevice(used);
+            Press(left, InputControlType.RightBumper);
+            Assert.Equal("Ugh", PlayerManager.instance.GetActivePlayer().name);
+
+            // The last pad goes: the keyboard hands control back and the help names its key
+            InControlInputManager.DetachDevice(left);
+            Frames(1, KeyCode.LeftShift);
+            Frames(1);
+            Assert.Equal("Bobo", PlayerManager.instance.GetActivePlayer().name);
+            Assert.Contains(">E<", subtitle.text);
+        }
+        finally
+        {
+            scheme.ControlSchemeId = 0;
+            scheme.Save();
+        }
+    }
+
     // Presses a gamepad button for one frame
     static void Press(InputDevice pad, InputControlType button)
     {
