@@ -34,6 +34,8 @@ public class UghActionController : PlayerActionController
 		transform.parent = hang ? bobo.transform : null;
 		rb.isKinematic = hang;
 		rb.useGravity = !hang;
+		// His movement rests while he rides, so it does not unparent him once Bobo leaves the ground
+		GetComponent<PlayerMovementController>().enabled = !hang;
 	}
 
 	public void JumpOffBoboWithDelay(float seconds)

@@ -281,7 +281,12 @@ public class CharacterTests : GameTest
         Assert.True(bobo.GetComponent<Rigidbody>().isKinematic && animator.applyRootMotion);
         Assert.False(InputManager.instance.InputAllowed);
         Assert.True(ugh.transform.parent == bobo.transform && ughBody.isKinematic);
+        // The climb lifts Bobo, and Ugh rides along.
+        float height = ugh.transform.position.y;
+        bobo.transform.position += Vector3.up * 0.5f;
         Frames(51);
+        Assert.Same(bobo.transform, ugh.transform.parent);
+        Assert.Equal(height + 0.5f, ugh.transform.position.y, 3);
         Assert.True(InputManager.instance.InputAllowed);
 
         pullUp.OnStateExit(animator, clip, 0);
