@@ -56,7 +56,7 @@ public static class Levels
         fade.FadeSpeed = 2;
 
         var subtitles = GameObject.Find("SubtitleManager").GetComponent<SubtitleManager>();
-        subtitles.DisplayTime = 1f;
+        subtitles.DisplayTime = 0.5f;
         for (int row = 0; row < 4; row++)
         {
             var text = Make("IntroSubtitle" + row);
@@ -186,6 +186,7 @@ public static class Levels
         platform.isEndMechanism = true;
         platform.FadeOutPanel = panel;
         platform.ActiveRepresentation = Make("EndPlatformRaised", platform.transform);
+        platform.ActiveRepresentation.SetActive(false);
         platform.NotActiveRepresentation = Make("EndPlatformLowered", platform.transform);
 
         var lever = Make("EndLever", null, new Vector3(0, 0.5f, -1.5f));

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the vignette strength that the main camera's image effect reads, set at once or eased.
+/// Holds the vignette strength of the main camera, set at once or eased; no image effect reads it here.
 /// </summary>
 public class VignetteController : MonoBehaviour
 {

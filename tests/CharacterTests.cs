@@ -208,12 +208,14 @@ public class CharacterTests : GameTest
             var button = Thing("Button", new Vector3(0, 0.5f, -1.2f));
             button.AddComponent<Interactable>().character = bobo.GetComponent<PlayerSuperController>();
             var push = button.AddComponent<Button>();
-            push.ActiveRepresentation = push.NotActiveRepresentation = Levels.Make("Look", button.transform);
+            push.ActiveRepresentation = Levels.Make("ButtonOn", button.transform);
+            push.NotActiveRepresentation = Levels.Make("ButtonOff", button.transform);
             var barrier = Thing("Barrier", new Vector3(2, 0.5f, -1.2f));
             barrier.AddComponent<Interactable>().character = ugh.GetComponent<PlayerSuperController>();
             var open = barrier.AddComponent<AlienBarrier>();
             open.EnergyNeeded = 2;
-            open.OpenRepresenation = open.ClosedRepresentation = Levels.Make("Look", barrier.transform);
+            open.OpenRepresenation = Levels.Make("BarrierOpen", barrier.transform);
+            open.ClosedRepresentation = Levels.Make("BarrierClosed", barrier.transform);
         });
         var ugh = GameObject.Find("Ugh").GetComponent<UghActionController>();
         var barrier = GameObject.Find("Barrier").GetComponent<AlienBarrier>();
@@ -222,15 +224,18 @@ public class CharacterTests : GameTest
         Frames(1, KeyCode.E);
         Frames(1);
         Assert.True(GameObject.Find("Button").GetComponent<Button>().Activated);
+        Assert.True(GameObject.Find("ButtonOn") != null && GameObject.Find("ButtonOff") == null);
 
         ugh.AddPentachoronUnits(1);
         Frames(1, KeyCode.LeftShift);
         Frames(1, KeyCode.E);
         Assert.False(barrier.Activated);
+        Assert.True(GameObject.Find("BarrierOpen") != null && GameObject.Find("BarrierClosed") == null);
         ugh.AddPentachoronUnits(2);
         Frames(1);
         Frames(1, KeyCode.E);
         Assert.True(barrier.Activated);
+        Assert.True(GameObject.Find("BarrierOpen") == null && GameObject.Find("BarrierClosed") != null);
         Assert.Equal(1, ugh.PentachoronUnits);
     }
 

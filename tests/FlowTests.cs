@@ -48,10 +48,15 @@ public class FlowTests : GameTest
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.True(Playing(musicEnum.MENU));
         var subtitles = SubtitleManager.instance.Subtitles;
-        Assert.Equal(new[] { true, false, false, false }, subtitles.Select(text => text.enabled));
-        Frames(50);
-        Assert.Equal(new[] { false, true, false, false }, subtitles.Select(text => text.enabled));
+        for (int shown = 0; shown < 4; shown++)
+        {
+            Assert.Equal(Enumerable.Range(0, 4).Select(i => i == shown), subtitles.Select(text => text.enabled));
+            Frames(25);
+        }
+        Assert.Equal("IntroState", State);
 
+        Host.Reset();
+        Start();
         Frames(40, KeyCode.A);
         Assert.Equal("IntroState", State);
         Assert.True(GameObject.Find("SkipHint").activeSelf);
@@ -167,9 +172,11 @@ public class FlowTests : GameTest
         StartPlaying();
         ExhibitionReset.Instance.Timeout = 1f;
         Image panel = GameObject.Find("EndPanel").GetComponent<Image>();
+        Assert.Null(GameObject.Find("EndPlatformRaised"));
 
         Frames(1, KeyCode.E);
         Assert.Equal("CutsceneState", State);
+        Assert.Null(GameObject.Find("EndPlatformLowered"));
         Frames(25);
         Assert.InRange(panel.color.a, 0.4f, 0.6f);
         Frames(30);
@@ -197,8 +204,11 @@ public class FlowTests : GameTest
         Assert.Equal("MenuState", State);
         Assert.DoesNotContain(Logged(), line => line.EndsWith(";Idle timeout reached"));
 
-        // E does not count as input, so only the menu's ResetTime restarts the count.
+        // E does not count as input, so only the menu's ResetTime restarts the count; a jump
+        // part way restarts it again.
         Frames(1, KeyCode.E);
+        Frames(30);
+        Frames(1, KeyCode.Space);
         Frames(45);
         Assert.Equal("PlayState", State);
         Frames(10);
@@ -223,6 +233,10 @@ public class FlowTests : GameTest
             "-;Menu state exited", "-;Application quit by user", "-;Session ended",
         }, logged);
         Assert.True(Host.QuitRequested);
+
+        // The next run's session follows the last one of this run.
+        NextRun("\n");
+        Assert.Equal((intro + 2) + ";Session started", Logged().Last());
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
@@ -52,4 +54,28 @@ public abstract class GameTest : IDisposable
     }
 
     protected static string State { get { return GameLogic.game.state.GetType().Name; } }
+
+    // The next run of the game on this machine: the start with the input, on fresh copies of the
+    // engine stand-in, the game and the start, so that only the files of the data folder reach it.
+    // Returns the fields' texts, by object name, that it shows at the end.
+    protected static Func<string, string> NextRun(string input)
+    {
+        var run = new NextRunContext();
+        run.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Program").GetMethod("Run").Invoke(null, new object[] { new StringReader(input), false });
+        Assembly engine = run.LoadFromAssemblyName(new AssemblyName("Stubs"));
+        return name =>
+        {
+            dynamic shown = engine.GetType("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { name });
+            return shown.GetComponent(engine.GetType("UnityEngine.TextMesh")).text;
+        };
+    }
+
+    class NextRunContext : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name)
+        {
+            bool own = name.Name == "Stubs" || name.Name == "Game" || name.Name == "Example";
+            return own ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        }
+    }
 }

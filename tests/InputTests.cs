@@ -201,7 +201,9 @@ public class InputTests : GameTest
         Text subtitle = null;
         try
         {
+            // As the settings screen saves it
             scheme.ControlSchemeId = 1;
+            scheme.Save(true);
             Scene(() =>
             {
                 new GameObject("InputManager").AddComponent<InputManager>();

@@ -42,7 +42,8 @@ public class LevelTests : GameTest
         go.AddComponent<Interactable>().character = character.GetComponent<PlayerSuperController>();
         var actuator = go.AddComponent<T>();
         actuator.Mechanisms.AddRange(mechanisms);
-        actuator.ActiveRepresentation = actuator.NotActiveRepresentation = Levels.Make(name + "Look", go.transform);
+        actuator.ActiveRepresentation = Levels.Make(name + "On", go.transform);
+        actuator.NotActiveRepresentation = Levels.Make(name + "Off", go.transform);
         return actuator;
     }
 
@@ -54,7 +55,8 @@ public class LevelTests : GameTest
         platform.Speed = 1;
         platform.Cycle = cycle;
         platform.Curve = AnimationCurve.EaseInOut(0, 0, 1, 1);
-        platform.ActiveRepresentation = platform.NotActiveRepresentation = Levels.Make(name + "Look", platform.transform);
+        platform.ActiveRepresentation = Levels.Make(name + "On", platform.transform);
+        platform.NotActiveRepresentation = Levels.Make(name + "Off", platform.transform);
         return platform;
     }
 
@@ -74,6 +76,13 @@ public class LevelTests : GameTest
         cutscene.CameraTarget = cutscene.transform;
         cutscene.animator = cutscene.gameObject.AddComponent<Animator>();
         return cutscene;
+    }
+
+    // Of a piece's two looks only the one for its state shows
+    static void Shows(bool on, string name)
+    {
+        Assert.Equal(on, GameObject.Find(name + "On") != null);
+        Assert.Equal(!on, GameObject.Find(name + "Off") != null);
     }
 
     static Transform View => Camera.main.transform;
@@ -179,13 +188,16 @@ public class LevelTests : GameTest
         Assert.True(animator.GetBool("SpecialUghDoor"));
 
         Press(KeyCode.LeftShift);
+        Shows(false, "Lever");
         Press(KeyCode.E);
         Assert.True(door.Activated);
         Assert.True(animator.GetBool("Open"));
         Assert.False(animator.GetBool("SpecialUghDoor"));
+        Shows(true, "Lever");
 
         Press(KeyCode.E);
         Assert.False(animator.GetBool("Open"));
+        Shows(false, "Lever");
     }
 
     [Fact]
@@ -206,7 +218,8 @@ public class LevelTests : GameTest
             plate = Box("Plate", new Vector3(1, 0, 4), new Vector3(6, 0.2f, 3), true).AddComponent<PressurePlate>();
             plate.NeededMass = 100;
             plate.Mechanisms.Add(bulb);
-            plate.ActiveRepresentation = plate.NotActiveRepresentation = Levels.Make("PlateLook", plate.transform);
+            plate.ActiveRepresentation = Levels.Make("PlateOn", plate.transform);
+            plate.NotActiveRepresentation = Levels.Make("PlateOff", plate.transform);
             end = Box("End", new Vector3(1, 0.9f, 4), new Vector3(6, 2, 3), true).AddComponent<EndTrigger>();
             end.LerpToFeedBackCamera = true;
             end.FeedbackCamera = Levels.Make("EndCamera", null, new Vector3(1, 8, 0)).AddComponent<Camera>();
@@ -218,6 +231,7 @@ public class LevelTests : GameTest
         Press(KeyCode.LeftShift);
         Frames(40, KeyCode.W);
         Assert.True(plate.Activated);
+        Shows(true, "Plate");
         Assert.True(end.Activated);
         Assert.NotSame(on, lamp.sharedMaterials[1]);
         Frames(70);
@@ -228,6 +242,7 @@ public class LevelTests : GameTest
 
         Frames(40, KeyCode.S);
         Assert.False(plate.Activated);
+        Shows(false, "Plate");
         Assert.False(end.Activated);
         Assert.True(CameraControlled);
     }
@@ -262,6 +277,8 @@ public class LevelTests : GameTest
         Assert.True(CameraControlled);
         Assert.Equal(1f, Bobo.transform.position.y, 2);
         Assert.True(floating.transform.position.y > 1.5f);
+        Shows(true, "Lift");
+        Shows(true, "Floating");
 
         float lowest = 9;
         for (int i = 0; i < 60; i++)
@@ -276,6 +293,8 @@ public class LevelTests : GameTest
         Frames(60);
         Assert.Equal(0f, Bobo.transform.position.y, 2);
         Assert.True(floating.transform.position.y < 2.9f);
+        Shows(false, "Lift");
+        Shows(false, "Floating");
     }
 
     [Fact]

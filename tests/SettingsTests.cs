@@ -119,15 +119,14 @@ public class SettingsTests : GameTest, IDisposable
         Assert.IsType<ControllerTargetPlatform>(InputManager.instance.Controls);
         Assert.Equal(-3f, InputManager.instance.Controls.SecondaryAxisHorizontal);
 
-        // The next run reads the file that was written.
-        string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-        Assert.Contains("Resolution\t2", file);
-        Assert.Contains("QualityLevel\t4", file);
-        Screen.SetResolution(1280, 720, false);
-        QualitySettings.SetQualityLevel(5);
-        Settings.Load(true);
-        Assert.Equal(1920, Screen.width);
-        Assert.Equal(4, QualitySettings.GetQualityLevel());
+        // The next run, with no gamepad, shows what this one saved on its settings screen.
+        Func<string, string> next = NextRun("x130\nS\nSpace\n");
+        Assert.Equal("On", next("Fullscreen_Input"));
+        Assert.Equal("1920x1080", next("DisplayResolution_Input"));
+        Assert.Equal("Inverted", next("CameraX-Axis_Input"));
+        Assert.Equal("6", next("Camera-Sensitivity_Input"));
+        Assert.Equal("Beautiful", next("Graphics-Quality_Input"));
+        Assert.Equal("Mouse & Keyboard", next("Controls_Input"));
     }
 
     [Fact]
