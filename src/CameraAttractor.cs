@@ -97,7 +97,7 @@ public class CameraAttractor : MonoBehaviour
 			if(InputBlockTime > 0)
 			{
 				IsBlocking = true;
-				PlayerManager.instance.ActivePlayerControl.InputController.IsControllable = true;
+				PlayerManager.instance.ActivePlayerControl.InputController.IsControllable = false;
 			}
 
 			if(AttractCameraPosition)

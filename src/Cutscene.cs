@@ -78,9 +78,13 @@ public class Cutscene : MonoBehaviour
 		OnLanguageApplied(this, EventArgs.Empty);
 
 		speechBubble = (SpeechBubble)Instantiate(SpeechBubblePrefab);
-		// Pages are split only here, so a later language change updates Lines but not the pages
-		// already in the bubble.
+		// A later language change splits the pages again, keeping the current page.
 		speechBubble.SetText(Lines);
+	}
+
+	private void OnDestroy()
+	{
+		Settings.GetSetting<LanguageSettings>().Applied -= OnLanguageApplied;
 	}
 
 	public void OnLanguageApplied(object sender, EventArgs args)
@@ -91,6 +95,10 @@ public class Cutscene : MonoBehaviour
 
 			Lines = getLinesFromCSV(CSVReader.SplitCsvGrid(CinematicCSV.text));
 			Animations = getAnimationsFromCSV(CSVReader.SplitCsvGrid(CinematicCSV.text));
+			if (speechBubble != null)
+			{
+				speechBubble.SetText(Lines, false);
+			}
 		}
 	}
 

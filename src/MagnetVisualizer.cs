@@ -65,11 +65,10 @@ public class MagnetVisualizer : MonoBehaviour {
         Vector3[] pos = new Vector3[NumVertices];
         Vector3 b = start;
         //rand direction 
-        Vector3 magnetDirection = NodeA.transform.position - NodeB.transform.position;
+        Vector3 magnetDirection = NodeB.transform.position - NodeA.transform.position;
         magnetDirection = magnetDirection.normalized;
-        // The random offset is added to the start position before normalising, so the ray
-        // direction depends on where in the world the start lies.
-        Vector3 dir = Vector3.Normalize(new Vector3(b.x + UnityEngine.Random.Range(RangeMin, RangeMax), b.y + UnityEngine.Random.Range(RangeMin, RangeMax), b.z + UnityEngine.Random.Range(RangeMin, RangeMax)))+magnetDirection;
+        // A random unit direction, turned toward the end node by the magnet direction.
+        Vector3 dir = Vector3.Normalize(new Vector3(UnityEngine.Random.Range(RangeMin, RangeMax), UnityEngine.Random.Range(RangeMin, RangeMax), UnityEngine.Random.Range(RangeMin, RangeMax)))+magnetDirection;
 
         RaycastHit hit;
         float raycastDistance = 0;
@@ -128,7 +127,7 @@ public class MagnetVisualizer : MonoBehaviour {
             // Points are set without interpolation here, so a freshly started bolt appears at
             // once.
             var animatedNewPos = Vector3.Lerp(oldPoints[n] + WorldOffset, pos[n] + WorldOffset, l);
-            LineRend.SetPosition(n, pos[n] + WorldOffset);
+            LineRend.SetPosition(n, pos[n]);
         }
         oldPoints = pos;
 
@@ -138,7 +137,7 @@ public class MagnetVisualizer : MonoBehaviour {
 
         // A new target shape is generated only after the previous blend has finished.
         if(!isAnimating) {
-            pos = GetNewPositions(start.transform.position, end.transform.position);
+            pos = GetNewPositions(start.transform.position + WorldOffset, end.transform.position + WorldOffset);
             isAnimating = true;
         }
         else {
@@ -146,8 +145,8 @@ public class MagnetVisualizer : MonoBehaviour {
         }
 
         for(int n = 0; n < NumVertices; n++) {
-            var animatedNewPos = Vector3.Lerp(oldPoints[n] + WorldOffset, pos[n] + WorldOffset, l);
-            LineRend.SetPosition(n, animatedNewPos + WorldOffset);
+            var animatedNewPos = Vector3.Lerp(oldPoints[n], pos[n], l);
+            LineRend.SetPosition(n, animatedNewPos);
         }
 
         // Once the blend reaches 1 the target becomes the new starting shape and l starts again

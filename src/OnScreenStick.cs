@@ -148,7 +148,7 @@ public class OnScreenStick : MonoBehaviour
 		if(DynamicPlacement)
 		{
 			{
-				if(wrapper.position.ToString() != firstFingerPos.ToString())
+				if(CheckFirstTouch())
 				{
 					wrapper.position = firstFingerPos;
 				}

@@ -40,13 +40,13 @@ public class PlayerActionController : MonoBehaviour
 		get { return health; }
 		set
 		{
-			// Any value at or below MinHealth is clamped and triggers Die, so each lethal
-			// assignment replays the death sound and spawns another particle object.
+			// Any value at or below MinHealth is clamped and triggers Die, unless the character is
+			// dead already.
 			health = Mathf.Clamp(value, MinHealth, MaxHealth);
 			
-			// Die is reached on every lethal set, including the Start assignment when MaxHealth
-			// was clamped down to MinHealth.
-			if (health <= MinHealth)
+			// Die is reached on a lethal set of a living character, including the Start assignment
+			// when MaxHealth was clamped down to MinHealth.
+			if (health <= MinHealth && !animator.GetBool("IsDead"))
 			{
                 Die();
             }
@@ -182,8 +182,8 @@ public class PlayerActionController : MonoBehaviour
 	
 	public void Revive()
 	{		
-		// Reviving goes through the setter, so when MaxHealth equals MinHealth the character dies
-		// again at once.
+		// Reviving goes through the setter; when MaxHealth equals MinHealth the health stays at
+		// MinHealth.
 		Health = MaxHealth;
 
 		PlayRandomSound(ReviveAudioclips);

@@ -67,6 +67,7 @@ public class SpeechBubble : MonoBehaviour
 		}
 
 		linesAsPages.Clear();
+		Mappings.Clear();
 		for (int i = 0; i < lines.Count; i++)
 		{
 			List<string> pages = StringHelper.SplitPagewise(lines[i], Text);
@@ -74,13 +75,11 @@ public class SpeechBubble : MonoBehaviour
 			// For example lines of 2 and 1 pages give mappings 0→0, 1→0, 2→1.
 			for (int j = linesAsPages.Count; j < linesAsPages.Count + pages.Count; j++)
 			{
-				// Mappings is never cleared, so calling SetText twice throws on the duplicate
-				// keys.
 				Mappings.Add(j, i);
 			}
 			linesAsPages.AddRange(pages);
 		}
-		Text.text = linesAsPages.Count > 0 ? linesAsPages[currentPage] : string.Empty;
+		CurrentPage = currentPage;
 
 	}
 

@@ -143,6 +143,7 @@ public class CharacterTests : GameTest
         Assert.True(animator.GetBool("IsGettingHitTrigger"));
         action.GetHit(7);
         Assert.True(action.IsDead && animator.GetBool("IsDead"));
+        action.GetHit(1);
         Assert.Equal(farts + 1, particles());
         action.Revive();
         Frames(1);
@@ -249,6 +250,9 @@ public class CharacterTests : GameTest
             var bolt = link.AddComponent<MagnetVisualizer>();
             bolt.NodeA = bobo;
             bolt.NodeB = ugh;
+            bolt.WorldOffset = Vector3.up;
+            // Behind Bobo, away from Ugh.
+            Levels.Make("Wall", null, new Vector3(-3, 0, 0)).AddComponent<BoxCollider>().size = new Vector3(1, 40, 40);
             link.AddComponent<MagneticLink>().IndicationThreshold = 2;
         });
         var line = Object.FindObjectOfType<LineRenderer>();
@@ -258,9 +262,12 @@ public class CharacterTests : GameTest
         Assert.False(line.enabled);
         // Higher up, so Ugh stays.
         ugh.position = new Vector3(13, 1.5f, 0);
+        Random.InitState(1);
         Frames(2);
         Assert.True(line.enabled);
-        Assert.Equal(Vector3.zero, line.GetPosition(0));
+        Assert.Equal(Vector3.up, line.GetPosition(0));
+        // The ray is cast toward Ugh.
+        Assert.True(line.GetPosition(9).x > 0);
 
         Frames(1, KeyCode.LeftShift);
         Assert.Same(ugh.gameObject, line.GetComponent<MagnetVisualizer>().NodeA);

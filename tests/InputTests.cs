@@ -290,6 +290,8 @@ public class InputTests : GameTest
             Assert.Equal(new Vector2(1, -0.4f), new Vector2(controls.SecondaryAxisHorizontal, controls.SecondaryAxisVertical));
             Assert.Equal(new Vector3(Screen.width * 0.8f + 25, 290, 0), stick.position);
             Touches();
+            // and goes back to its place when the finger lifts.
+            Assert.Equal(Vector3.zero, stick.position);
 
             Touches(Finger(0, 0.1f, TouchPhase.Began));
             Touches(Finger(0, 0.1f, TouchPhase.Ended));

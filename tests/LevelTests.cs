@@ -151,13 +151,17 @@ public class LevelTests : GameTest
             zone = Box("Attractor", new Vector3(0, 0.9f, 4), new Vector3(4, 2, 2), true).AddComponent<CameraAttractor>();
             zone.AttractCameraPosition = zone.AttractLookAt = true;
             zone.NewMoveSpeed = 5;
+            zone.InputBlockTime = 0.4f;
             Levels.Make("MoveTarget", zone.transform, new Vector3(0, 6, 0));
             Levels.Make("LookAtTarget", zone.transform, new Vector3(0, 0, 6));
             Levels.Make("Visualizer", zone.transform, zone.transform.position).AddComponent<MeshRenderer>();
         });
         var bobo = Bobo.GetComponent<PlayerSuperController>();
         Frames(40, KeyCode.W);
+        // Entering blocks the input for InputBlockTime.
+        Assert.False(bobo.InputController.IsControllable);
         Frames(60);
+        Assert.True(bobo.InputController.IsControllable);
         Assert.Same(zone, bobo.CurrentCameraAttractor);
         Assert.False(CameraControlled);
         Near(new Vector3(0, 6, 0), View.position);
@@ -416,6 +420,11 @@ public class LevelTests : GameTest
         Press(KeyCode.E);
         Assert.Equal("CutsceneState", State);
         Assert.Equal("Bis bald", page());
+        // A language change shows the page in the new language.
+        language.LanguageId = 0;
+        language.Apply();
+        language.LanguageId = was;
+        Assert.Equal("See you", page());
         Press(KeyCode.E);
         Frames(1, KeyCode.E);
         Assert.Equal("PlayState", State);

@@ -158,6 +158,7 @@ public class SettingsTests : GameTest, IDisposable
             menu.GetComponent<CSVMenuTextHandler>().Row = 1;
 
             GameObject bubble = Host.Prefab(new GameObject("Bubble"));
+            bubble.AddComponent<RectTransform>();
             SpeechBubble speech = bubble.AddComponent<SpeechBubble>();
             speech.Bubble = bubble.AddComponent<Image>();
             speech.Arrow = bubble.AddComponent<RawImage>();

@@ -10,6 +10,7 @@ namespace UnityStandardAssets.ImageEffects
 	{	
 		static Mesh[] meshes = null;
 		static int currentTris = 0;
+		static int currentWidth = 0;
 		static bool HasMeshes () {
 			if (meshes == null)
 				return false;
@@ -32,14 +33,15 @@ namespace UnityStandardAssets.ImageEffects
 		}
 
 		static Mesh[] GetMeshes (int totalWidth, int totalHeight) {
-			// The cache is reused only while the cell count (width times height) is unchanged.
-			if (HasMeshes() && (currentTris == totalWidth*totalHeight))
+			// The cache is reused only while the grid's width and height are unchanged.
+			if (HasMeshes() && (currentTris == totalWidth*totalHeight) && (currentWidth == totalWidth))
 				return meshes;
 			// 21666 triangles times 3 gives 64998 vertices, which stays under the 65535 limit of
 			// 16-bit mesh indices.
 			int maxTrisPerMesh = 21666;
 			int totalTris = totalWidth*totalHeight;
 			currentTris = totalTris;
+			currentWidth = totalWidth;
 			// For example, 100000 cells need ceil(100000 / 21666) = 5 meshes.
 			int meshCount = Mathf.CeilToInt((1.0f * totalTris) / (1.0f * maxTrisPerMesh));
 			meshes = new Mesh[meshCount];
