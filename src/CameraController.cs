@@ -64,9 +64,13 @@ public class CameraController : MonoBehaviour {
 
     void Update()
     {
-        // During a player switch, input is not read and the active player is not refetched until
-        // the slide in UpdateCamera ends.
-        if (ActivePlayer != oldPlayer && ActivePlayer != null) return;
+        // During a player switch, input is cleared and not read, and the active player is not
+        // refetched until the slide in UpdateCamera ends.
+        if (ActivePlayer != oldPlayer && ActivePlayer != null)
+        {
+            input = Vector3.zero;
+            return;
+        }
 
         ActivePlayer = PlayerManager.instance.GetActivePlayer().transform;
         input.x = 0;

@@ -24,7 +24,7 @@ public class FadeOutAfter : MonoBehaviour
     Color panelNewCol, imageNewCol;
 
     public bool OnlyPanel = false;
-    private Color textEndCol = new Color(255, 255, 255, 0);
+    private Color textEndCol = new Color(1, 1, 1, 0);
     private Color textNewCol;
 
     void Start()

@@ -76,10 +76,9 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// GetKeyDown is polled in FixedUpdate, so a press can be missed or repeat when the physics
-    /// step rate differs from the frame rate.
+    /// GetKeyDown is polled once per frame, so each press is handled once.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (AllowTeleport)
         {

@@ -61,7 +61,7 @@ public class IntroCameraMover : MonoBehaviour
         //Transform Position Forward when moving
         if (Moving)
         {
-            transform.Translate(transform.forward * Speed * Time.deltaTime);
+            transform.Translate(transform.forward * Speed * Time.deltaTime, Space.World);
 
             if (SimulateFootsteps)
             {

@@ -135,9 +135,11 @@ public class MovingPlatform : Mechanism
 	//make the Player again a noraml instance of the game
 	void OnCollisionExit(Collision coll)
 	{
-		// Unparents anything leaving, not only tagged objects, so any collider that separates
-		// loses its parent.
-		coll.transform.parent = null;
+		// Unparents only what the platform carries.
+		if (coll.transform.parent == transform)
+		{
+			coll.transform.parent = null;
+		}
 	}
 
 	bool isMovingDown()

@@ -33,8 +33,8 @@ public class PressurePlate : Actuator
 		foreach (Rigidbody r in iterationList)
 		{
 			// Leaving is detected by bounds overlap each physics step, as there is no trigger-exit
-			// handler.
-			if (!GetComponent<Collider>().bounds.Intersects(r.GetComponent<Collider>().bounds) && Rigidbodies.Contains(r))
+			// handler; a destroyed body leaves too.
+			if (r == null || !GetComponent<Collider>().bounds.Intersects(r.GetComponent<Collider>().bounds) && Rigidbodies.Contains(r))
 			{
 				Rigidbodies.Remove(r);
 			}

@@ -17,7 +17,7 @@ public static class SaveLoad
 	{
 		try
 		{
-			Stream stream = File.Open (Application.dataPath + "/" + filename, FileMode.Create);
+			using Stream stream = File.Open (Application.dataPath + "/" + filename, FileMode.Create);
 			BinaryFormatter bformatter = new BinaryFormatter ();
 			bformatter.Serialize (stream, obj);
 			stream.Close ();
@@ -37,7 +37,7 @@ public static class SaveLoad
 	{
 		try
 		{
-			Stream stream = File.Open (Application.dataPath + "/" + filename, FileMode.Open);
+			using Stream stream = File.Open (Application.dataPath + "/" + filename, FileMode.Open);
 			BinaryFormatter bformatter = new BinaryFormatter ();
 			object o = bformatter.Deserialize (stream);
 			stream.Close ();

@@ -30,7 +30,10 @@ namespace Utils.UI
 			if (!fired)
 			{
 				fired = true;
-				OnHoldInputActivated(this);
+				if (OnHoldInputActivated != null)
+				{
+					OnHoldInputActivated(this);
+				}
 			}
 		}
 
