@@ -226,7 +226,7 @@ public class ControllerTargetPlatform : ITargetPlatform
     public void onStart()
     {
         // Keeps the device that is active at start; a later device switch does not update it.
-        device = InControlInputManager.ActiveDevice;
+        device = InControl.InputManager.ActiveDevice;
         // Stick values below 0.3 read as zero on both sticks.
         device.GetControl(InputControlType.LeftStickX).LowerDeadZone = 0.3f;
         device.GetControl(InputControlType.LeftStickY).LowerDeadZone = 0.3f;

@@ -31,7 +31,7 @@ public class InputManager : MonoBehaviour
 		// Sets the first platform; this also initializes ControlsSettings, so its own detach handler
 		// (which falls back to mouse & keyboard) runs before ours
 		UpdatePlatform();
-		InControlInputManager.OnDeviceDetached += OnDeviceDetached;
+		InControl.InputManager.OnDeviceDetached += OnDeviceDetached;
 		Settings.GetSetting<CameraSettings>().Applied += OnCameraSettingsApplied;
 	}
 
@@ -47,7 +47,7 @@ public class InputManager : MonoBehaviour
 	{
 		if (instance != this) return;
 
-		InControlInputManager.OnDeviceDetached -= OnDeviceDetached;
+		InControl.InputManager.OnDeviceDetached -= OnDeviceDetached;
 		Settings.GetSetting<CameraSettings>().Applied -= OnCameraSettingsApplied;
 		instance = null;
 	}

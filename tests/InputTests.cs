@@ -113,7 +113,7 @@ public class InputTests : GameTest
     public void AGamepadChosenInTheSettingsPlaysUntilItDetaches()
     {
         InputDevice pad = new InputDevice("Pad");
-        InControlInputManager.AttachDevice(pad);
+        InControl.InputManager.AttachDevice(pad);
         ControlsSettings scheme = Settings.GetSetting<ControlsSettings>();
         try
         {
@@ -179,7 +179,7 @@ public class InputTests : GameTest
             pad.SetControl(InputControlType.RightTrigger, 0.6f);
             Assert.True(controls.CameraReset);
 
-            InControlInputManager.DetachDevice(pad);
+            InControl.InputManager.DetachDevice(pad);
             Frames(1);
             Assert.Equal(0, scheme.ControlSchemeId);
             Assert.IsType<DesktopTargetPlatform>(InputManager.instance.Controls);
@@ -195,8 +195,8 @@ public class InputTests : GameTest
     public void AfterAnUnplugTheRemainingPadOrElseTheKeyboardDrivesTheGameAndTheHelp()
     {
         InputDevice left = new InputDevice("Left"), used = new InputDevice("Used");
-        InControlInputManager.AttachDevice(left);
-        InControlInputManager.AttachDevice(used);
+        InControl.InputManager.AttachDevice(left);
+        InControl.InputManager.AttachDevice(used);
         ControlsSettings scheme = Settings.GetSetting<ControlsSettings>();
         Text subtitle = null;
         try
@@ -224,12 +224,12 @@ public class InputTests : GameTest
             Assert.Contains(">B<", subtitle.text);
 
             // The pad in use goes: the other one hands control on
-            InControlInputManager.DetachDevice(used);
+            InControl.InputManager.DetachDevice(used);
             Press(left, InputControlType.RightBumper);
             Assert.Equal("Ugh", PlayerManager.instance.GetActivePlayer().name);
 
             // The last pad goes: the keyboard hands control back and the help names its key
-            InControlInputManager.DetachDevice(left);
+            InControl.InputManager.DetachDevice(left);
             Frames(1, KeyCode.LeftShift);
             Frames(1);
             Assert.Equal("Bobo", PlayerManager.instance.GetActivePlayer().name);

@@ -90,7 +90,7 @@ public class SettingsTests : GameTest, IDisposable
     public void SavedSettingsAreAppliedAndLoadedFromThePlayerPrefsFile()
     {
         InputDevice pad = new InputDevice("Pad");
-        InControlInputManager.AttachDevice(pad);
+        InControl.InputManager.AttachDevice(pad);
         OpenSettingsFromMenu();
         Assert.Equal(new[] { "Mouse & Keyboard", "Controller" }, GameObject.Find("Controls_Input").GetComponent<GameSetting>().GameSettingsList);
         Frames(25);
@@ -218,7 +218,7 @@ public class SettingsTests : GameTest, IDisposable
 
         // German help for the gamepad.
         InputDevice pad = new InputDevice("Pad");
-        InControlInputManager.AttachDevice(pad);
+        InControl.InputManager.AttachDevice(pad);
         Settings.GetSetting<LanguageSettings>().LanguageId = 1;
         Settings.GetSetting<ControlsSettings>().ControlSchemeId = 1;
         Settings.Save(true);

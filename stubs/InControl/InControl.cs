@@ -1,6 +1,6 @@
 // Stand-in for the InControl input library, written from the game's callers (ControllerTargetPlatform,
 // ControlsSettings); no library source. The host attaches or detaches gamepads and sets their control
-// values each frame; the frame loop calls InControlInputManager.EndFrame after each frame.
+// values each frame; the frame loop calls InputManager.EndFrame after each frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -100,7 +100,7 @@ namespace InControl
 		}
 	}
 
-	public static class InControlInputManager
+	public static class InputManager
 	{
 		private static readonly List<InputDevice> devices = new List<InputDevice>();
 

@@ -54,7 +54,7 @@ namespace UnityEngine
             Render();
             Phase("OnGUI");
             Input.EndFrame();
-            InControl.InControlInputManager.EndFrame();
+            InControl.InputManager.EndFrame();
             var due = doomed.Where(d => d.due <= Now + 1e-6).ToList();
             doomed.RemoveAll(d => d.due <= Now + 1e-6);
             foreach (var d in due) if (d.obj) DestroyNow(d.obj);
@@ -80,7 +80,7 @@ namespace UnityEngine
             Application.loadedLevelName = "";
             Physics.Reset();
             Input.Reset();
-            InControl.InControlInputManager.Devices.Clear();
+            InControl.InputManager.Devices.Clear();
         }
 
         internal static string LevelName(int index) { return levels[index].name; }

@@ -28,9 +28,9 @@ namespace Utils.Settings
 
 		protected override void InitSetting ()
 		{
-			InControlInputManager.OnDeviceDetached += (obj) =>
+			InControl.InputManager.OnDeviceDetached += (obj) =>
 			{
-				if (InControlInputManager.Devices.Count == 0)
+				if (InControl.InputManager.Devices.Count == 0)
 				{
 					ControlSchemeId = 0;
 				}
@@ -57,7 +57,7 @@ namespace Utils.Settings
 
 		public string[] GetControls()
 		{
-			if(InControlInputManager.Devices.Count > 0)
+			if(InControl.InputManager.Devices.Count > 0)
 			{
 				return new string[]
 				{
