@@ -46,14 +46,14 @@ public class ControllerTargetPlatform : ITargetPlatform
         {
             // Changes to inversion apply only after updateAxis is called; onStart does not call
             // it.
-            return ((float) device.GetControl(InputControlType.RightStickX)) * xAxisSetting * cameraSensitivity;
+            return device.GetControl(InputControlType.RightStickX) * xAxisSetting * cameraSensitivity;
         }
     }
     public float SecondaryAxisVertical
     {
         get
         {
-            return ((float)device.GetControl(InputControlType.RightStickY)) * yAxisSetting * cameraSensitivity;
+            return device.GetControl(InputControlType.RightStickY) * yAxisSetting * cameraSensitivity;
         }
     }
 
@@ -62,7 +62,7 @@ public class ControllerTargetPlatform : ITargetPlatform
         get
         {
             // Either trigger pressed more than halfway resets the camera.
-            return (float) device.GetControl(InputControlType.LeftTrigger) > 0.5f || (float) device.GetControl(InputControlType.RightTrigger) > 0.5f;
+            return device.GetControl(InputControlType.LeftTrigger) > 0.5f || device.GetControl(InputControlType.RightTrigger) > 0.5f;
         }
     }
 
@@ -70,7 +70,7 @@ public class ControllerTargetPlatform : ITargetPlatform
     {
         get
         {
-            return (bool) device.GetControl(InputControlType.Action1);
+            return device.GetControl(InputControlType.Action1);
         }
     }
 
@@ -96,7 +96,7 @@ public class ControllerTargetPlatform : ITargetPlatform
     {
         get
         {
-            return (bool) device.GetControl(InputControlType.Action2);
+            return device.GetControl(InputControlType.Action2);
         }
     }
 
@@ -120,7 +120,7 @@ public class ControllerTargetPlatform : ITargetPlatform
     {
         get
         {
-            return (bool) device.GetControl(InputControlType.Action3);
+            return device.GetControl(InputControlType.Action3);
         }
     }
 
@@ -144,7 +144,7 @@ public class ControllerTargetPlatform : ITargetPlatform
     {
         get
         {
-            return (bool) device.GetControl(InputControlType.Action4);
+            return device.GetControl(InputControlType.Action4);
         }
     }
 

@@ -77,7 +77,7 @@ public class Cutscene : MonoBehaviour
 		Settings.GetSetting<LanguageSettings>().Applied += OnLanguageApplied;
 		OnLanguageApplied(this, EventArgs.Empty);
 
-		speechBubble = (SpeechBubble)Instantiate(SpeechBubblePrefab);
+		speechBubble = Instantiate(SpeechBubblePrefab);
 		// A later language change splits the pages again, keeping the current page.
 		speechBubble.SetText(Lines);
 	}
@@ -147,7 +147,7 @@ public class Cutscene : MonoBehaviour
 					// The value "0" in the animation row means no trigger for that line.
 					if (Animations[animationID] != "0")
 					{
-						animator.SetTrigger(Animations[animationID].ToString());
+						animator.SetTrigger(Animations[animationID]);
 					}
 				}
 			}

@@ -74,7 +74,7 @@ public class InputManager : MonoBehaviour
 		controlSchemeId = schemeId;
 		if (Application.isMobilePlatform)
 		{
-			Controls = Input.touchSupported ? (ITargetPlatform)new MobileMenuTargetPlatform() : new MobileTargetPlatform();
+			Controls = Input.touchSupported ? new MobileMenuTargetPlatform() : new MobileTargetPlatform();
 		}
 		else if (schemeId == 1)
 		{

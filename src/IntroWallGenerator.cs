@@ -27,7 +27,7 @@ public class IntroWallGenerator : MonoBehaviour
         //Instantiate Walls and assign advanced Textures
         for (int i = 1; i < NumberOfWalls; i++)
         {
-            GameObject Spawn = Instantiate(SourceWall, (float)i * MoveOffset, Quaternion.identity) as GameObject;
+            GameObject Spawn = Instantiate(SourceWall, i * MoveOffset, Quaternion.identity) as GameObject;
             Spawn.name = "Wall_" + i;
             PositionImage(Spawn, i);
             PositionBumpmap(Spawn, i);

@@ -106,7 +106,7 @@ public class PlayerActionController : MonoBehaviour
 		{ // Fart with 50% chance
 			PlayRandomSound(FartAudioclips);
 			PlayAnimationWithReset("IsFartingTrigger", "Fart");
-			var charticles = Instantiate(FarticlesPrefab) as GameObject;
+			var charticles = Instantiate(FarticlesPrefab);
 			// The offset is applied in local axes, so right, up and forward follow the character's
 			// rotation; for example an offset of (0, 1, -0.5) means one unit up and half a unit
 			// back.
@@ -174,7 +174,7 @@ public class PlayerActionController : MonoBehaviour
 		animator.SetBool("IsDead", true);
 		// The reference is overwritten on every call, so only the newest particle object is
 		// destroyed later by Revive.
-		this.deadParticles = Instantiate(DeadParticlesPrefab) as GameObject;
+		this.deadParticles = Instantiate(DeadParticlesPrefab);
 		this.deadParticles.transform.position = transform.position + transform.right * DeadParticlesOffset.x + transform.up * DeadParticlesOffset.y + transform.forward * DeadParticlesOffset.z;
 		this.deadParticles.transform.rotation = transform.rotation;
 		this.deadParticles.transform.parent = transform;

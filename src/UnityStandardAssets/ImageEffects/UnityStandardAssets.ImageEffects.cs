@@ -70,10 +70,10 @@ namespace UnityStandardAssets.ImageEffects
 			for (var actualTri = 0; actualTri < triCount; actualTri++) {
 				int i = actualTri * 3;
 				int tri = triOffset + actualTri;
-				var x = Mathf.Floor((float)(tri % totalWidth)) / (float)totalWidth;
+				var x = Mathf.Floor(tri % totalWidth) / totalWidth;
 				// Integer division gives the row, and the modulo above gives the column. Both are
 				// scaled to 0..1.
-				var y = Mathf.Floor((float)(tri / totalWidth)) / (float)totalHeight;
+				var y = Mathf.Floor(tri / totalWidth) / totalHeight;
 				// Maps the cell's corner from 0..1 to the -1..1 range.
 				var basePos = new Vector3 (x * 2.0f - 1.0f, y * 2.0f - 1.0f, 1.0f);
 									
