@@ -24,7 +24,7 @@ public class IntroState : IGameState
         Cursor.lockState = CursorLockMode.Locked;
 
         //Set Music
-        MusicManager.instance.SetMusic(0);
+        MusicManager.instance.SetMusic(musicEnum.MENU);
 
         //Clear all players 
         PlayerManager.instance.PlayerList.Clear();
