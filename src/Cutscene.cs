@@ -43,7 +43,7 @@ public class Cutscene : MonoBehaviour
 
 	private int animationID;
 
-	private int temp;
+	private int lastAnimationID;
 
 	public Animator animator;
 
@@ -140,10 +140,10 @@ public class Cutscene : MonoBehaviour
 				speechBubble.ShowNextPage(false);
 				// A line can span several pages, so the animation fires only when the page moves
 				// to a new source line.
-				if (speechBubble.GetEquivalentIDOfSourceList(speechBubble.CurrentPage) != temp)
+				if (speechBubble.GetEquivalentIDOfSourceList(speechBubble.CurrentPage) != lastAnimationID)
 				{
 					animationID = speechBubble.GetEquivalentIDOfSourceList(speechBubble.CurrentPage);
-					temp = animationID;
+					lastAnimationID = animationID;
 					// The value "0" in the animation row means no trigger for that line.
 					if (Animations[animationID] != "0")
 					{

@@ -85,8 +85,7 @@ public class SpeechBubble : MonoBehaviour
 
 	public int GetEquivalentIDOfSourceList(int currentPage)
 	{
-		int equivalenID = Mappings[currentPage];
-		return equivalenID;
+		return Mappings[currentPage];
 	}
 
 	public void Show()
